@@ -1,0 +1,11 @@
+using System.Data;
+
+namespace sysBaseRequestResult
+{
+    public class requestDataSetResult
+    {
+        public bool success;
+        public string message;
+        public DataSet dataset;
+    }
+}
