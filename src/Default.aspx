@@ -21,7 +21,7 @@
             var x = new XMLHttpRequest();
             x.open("POST", "Default.aspx");
             x.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-            x.onload = function () { alert(x.responseText.charAt(0) == "1" ? "Saved" : "Not saved"); };
+            x.onload = function () { alert(x.responseText.charAt(0) == "1" ? "Saved" : "Not saved: " + x.responseText); };
             x.send("backType=saveLodopReport&iRecNo=" + pbDefined[0].iRecNo + "&str=" + encodeURIComponent(encodeURIComponent(code.value)));
         }
         function runCode() {

@@ -24,7 +24,7 @@ public partial class Base_PbLodopDesign : System.Web.UI.Page
                 try
                 {
                     pbdefined = lodopDesign.GetPbDefined(HttpContext.Current);
-                    string jpbdefined = JsonConvert.SerializeObject(pbdefined);
+                    string jpbdefined = JsonConvert.SerializeObject(pbdefined, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
 
                     ClientScript.RegisterClientScriptBlock(GetType(), "0", "<script>var pbDefined=" + jpbdefined 
                         + ";userid='" + HttpUtility.JavaScriptStringEncode(HttpContext.Current.User.Identity.Name) + "';</script>");
@@ -44,7 +44,7 @@ public partial class Base_PbLodopDesign : System.Web.UI.Page
                     StringBuilder builder = new StringBuilder();
                     for (int i = 0; i < dataset.Tables.Count; i++)
                     {
-                        string jsontable = JsonConvert.SerializeObject(dataset.Tables[i]);
+                        string jsontable = JsonConvert.SerializeObject(dataset.Tables[i], new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
                         builder.Append("\r\nvar " + dataset.Tables[i].TableName + "=");
                         builder.Append(jsontable + ";\r\n");
                     }
@@ -87,8 +87,13 @@ public partial class Base_PbLodopDesign : System.Web.UI.Page
                     Response.Write("1");
                     Response.End();
                 }
-                catch
+                catch (System.Threading.ThreadAbortException)
                 {
+                }
+                catch (Exception ex)
+                {
+                    Response.Write(ex.Message);
+                    Response.End();
                 }
             }
             else if (backType == "getPbDefine")

@@ -45,7 +45,7 @@ namespace sysBaseBll
 
         public string GetPbDataSourceDefined(HttpContext context, DataTable pbDefined)
         {
-            return JsonConvert.SerializeObject(GetSources(pbDefined));
+            return JsonConvert.SerializeObject(GetSources(pbDefined), new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
         }
 
         private DataTable GetSources(DataTable pbDefined)
