@@ -10,6 +10,8 @@ using sysBaseDAL.common;
 
 public partial class Base_PbLodopDesign : System.Web.UI.Page
 {
+    private static readonly JsonSerializerSettings scriptJsonSettings = new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml };
+
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!Page.IsPostBack)
@@ -24,7 +26,7 @@ public partial class Base_PbLodopDesign : System.Web.UI.Page
                 try
                 {
                     pbdefined = lodopDesign.GetPbDefined(HttpContext.Current);
-                    string jpbdefined = JsonConvert.SerializeObject(pbdefined, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
+                    string jpbdefined = JsonConvert.SerializeObject(pbdefined, scriptJsonSettings);
 
                     ClientScript.RegisterClientScriptBlock(GetType(), "0", "<script>var pbDefined=" + jpbdefined 
                         + ";userid='" + HttpUtility.JavaScriptStringEncode(HttpContext.Current.User.Identity.Name) + "';</script>");
@@ -44,7 +46,7 @@ public partial class Base_PbLodopDesign : System.Web.UI.Page
                     StringBuilder builder = new StringBuilder();
                     for (int i = 0; i < dataset.Tables.Count; i++)
                     {
-                        string jsontable = JsonConvert.SerializeObject(dataset.Tables[i], new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
+                        string jsontable = JsonConvert.SerializeObject(dataset.Tables[i], scriptJsonSettings);
                         builder.Append("\r\nvar " + dataset.Tables[i].TableName + "=");
                         builder.Append(jsontable + ";\r\n");
                     }
